@@ -1,4 +1,5 @@
 using System;
+using IPTools;
 using System.Windows.Forms;
 using System.Drawing;
 
