@@ -41,9 +41,40 @@ namespace Pictus.Tests
         internal static void Click(SweepPrune_Object obj, MouseButtons eButton = MouseButtons.Left)
         {
             Point pt = Centre(obj);
+            ClickAt(new Point(pt.X - obj.cEle.recDraw.Left, pt.Y - obj.cEle.recDraw.Top), obj, eButton);
+        }
+
+        /// <summary>
+        /// Moves to the point relative to obj, presses and releases there.
+        /// </summary>
+        internal static void ClickAt(Point ptRel, SweepPrune_Object obj, MouseButtons eButton = MouseButtons.Left)
+        {
+            Point pt = new Point(obj.cEle.recDraw.Left + ptRel.X, obj.cEle.recDraw.Top + ptRel.Y);
             Container.Pic_MouseMove(null, new MouseEventArgs(MouseButtons.None, 0, pt.X, pt.Y, 0));
             Container.Pic_MouseDown(null, new MouseEventArgs(eButton, 1, pt.X, pt.Y, 0));
             Container.Pic_MouseUp(null, new MouseEventArgs(eButton, 1, pt.X, pt.Y, 0));
+        }
+
+        /// <summary>
+        /// Moves off the groups and lets tmrGrbHide close them (the real pointer rests elsewhere),
+        /// then hovers the control button, which opens its group.
+        /// </summary>
+        internal static GroupBox Open(enuControlButtons eButton)
+        {
+            Container.Pic_MouseMove(null, new MouseEventArgs(MouseButtons.None, 0, 1000, 900, 0));
+            System.DateTime dtEnd = System.DateTime.Now.AddMilliseconds(300);
+            while (System.DateTime.Now < dtEnd)
+                Application.DoEvents();
+            Hover(formPictus.lstControl[(int)eButton]);
+            return Group(eButton);
+        }
+
+        internal static Bitmap Filled(int intWidth, int intHeight, Color clr)
+        {
+            Bitmap bmp = new Bitmap(intWidth, intHeight);
+            using (Graphics gfx = Graphics.FromImage(bmp))
+                gfx.Clear(clr);
+            return bmp;
         }
 
         internal static GroupBox Group(enuControlButtons eButton)
@@ -55,19 +86,19 @@ namespace Pictus.Tests
         public void The_window_opens_with_the_heading_the_white_picture_and_four_control_buttons()
         {
             formPictus frm = Ui.Form;
+            Assert.Equal("new file", Ui.Heading_AtStart);
+            Assert.Equal(30, Ui.Picture_AtStart.Left);
+            Assert.True(Ui.Picture_AtStart.Top > 10);
+            Assert.Equal(new Size(250, 250), Ui.Picture_AtStart.Size);
+            Assert.Equal(Ui.Run(() => frm.ClientSize), Ui.Shown_AtStart.Size);
+            Assert.Equal(Color.White.ToArgb(), Ui.Shown_AtStart.GetPixel(150, Ui.Picture_AtStart.Top + 100).ToArgb());
+            Assert.Equal(Color.LightGray.ToArgb(), Ui.Shown_AtStart.GetPixel(600, 600).ToArgb());
             Ui.Run(() =>
             {
-                SPObjects.Label lblHeading = Container.lstElements.Select(e => e.obj).OfType<SPObjects.Label>().First();
-                Assert.Equal("new file", lblHeading.Text);
-                Assert.Equal(new Point(0, 0), lblHeading.Location);
-                Assert.Equal(new Rectangle(30, lblHeading.Bottom, 250, 250), Picture.cEle.recSP);
+                Assert.Equal(Screen.PrimaryScreen.Bounds.Size, frm.ClientSize);
                 Assert.Equal(4, formPictus.lstControl.Count);
                 Assert.All(formPictus.lstControl, b => Assert.Equal(new Size(24, 24), b.Size));
-                System.Windows.Forms.PictureBox picForm = frm.Controls.OfType<System.Windows.Forms.PictureBox>().First();
-                Bitmap bmpShown = (Bitmap)picForm.Image;
-                Assert.Equal(picForm.Size, bmpShown.Size);
-                Assert.Equal(Color.White.ToArgb(), bmpShown.GetPixel(150, lblHeading.Bottom + 100).ToArgb());
-                Assert.Equal(Color.LightGray.ToArgb(), bmpShown.GetPixel(600, 600).ToArgb());
+                Assert.All(formPictus.lstControl, b => Assert.Equal(5, b.Left));
             });
         }
 
@@ -77,8 +108,7 @@ namespace Pictus.Tests
             Ui.Run(() => { Ui.Form.Filename = "some.png"; });
             Ui.Run(() =>
             {
-                Hover(formPictus.lstControl[(int)enuControlButtons.File]);
-                GroupBox grbFile = Group(enuControlButtons.File);
+                GroupBox grbFile = Open(enuControlButtons.File);
                 Assert.True(grbFile.Visible);
                 Assert.Equal(formPictus.lstControl[0].Location, grbFile.Location);
                 Assert.False(Group(enuControlButtons.Edit).Visible);

@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Pictus;
@@ -17,6 +19,13 @@ namespace Pictus.Tests
         private static Form frmHost = null;
         private static formPictus _form = null;
         private static readonly object objLock = new object();
+
+        /// <summary>
+        /// What the window showed once laid out, before any test worked in it.
+        /// </summary>
+        public static string Heading_AtStart = null;
+        public static Rectangle Picture_AtStart = Rectangle.Empty;
+        public static Bitmap Shown_AtStart = null;
 
         private static void Start()
         {
@@ -85,9 +94,15 @@ namespace Pictus.Tests
                 if (_form == null)
                 {
                     Run(() => { _form = new formPictus(); _form.Show(); _form.Activate(); });
-                    for (int i = 0; i < 100 && !Run(() => _form.WindowState == FormWindowState.Maximized); i++)
+                    for (int i = 0; i < 100 && Run(() => _form.ClientSize != Screen.PrimaryScreen.Bounds.Size); i++)
                         Wait(50);
                     Wait(500);
+                    Run(() =>
+                    {
+                        Heading_AtStart = FormTests.Container.lstElements.Select(e => e.obj).OfType<SPObjects.Label>().First().Text;
+                        Picture_AtStart = FormTests.Picture.cEle.recSP;
+                        Shown_AtStart = new Bitmap(_form.Controls.OfType<PictureBox>().First().Image);
+                    });
                 }
                 return _form;
             }
