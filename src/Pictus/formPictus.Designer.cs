@@ -443,6 +443,9 @@ namespace Pictus
                             break;
                         case enuEdit.Select:
                             break;
+                        case enuEdit.Rotate_Spiral:
+                            RotateP1 = ptMouseLocation;
+                            break;
                     }
                     break;
             }
@@ -615,6 +618,7 @@ namespace Pictus
             Selection.BackgroundImage = bmp;
             _recSelection = new Rectangle(new Point(pt.X - bmp.Width / 2, pt.Y - bmp.Height / 2), bmp.Size);
             Selection.cEle.rec = recSelection;
+            Selection_Build_PlaceHandles();
             SPContainer.Building_Complete();
         }
 
@@ -636,6 +640,7 @@ namespace Pictus
             Selection.BackgroundImage = bmp;
             _recSelection = new Rectangle(new Point(pt.X - bmp.Width / 2, pt.Y - bmp.Height / 2), bmp.Size);
             Selection.cEle.rec = recSelection;
+            Selection_Build_PlaceHandles();
             SPContainer.Building_Complete();
         }
 
@@ -796,7 +801,7 @@ namespace Pictus
                 case enuMode.SampleColor_ForceColor:
                     try
                     {
-                        Color_ForceColor = Selection.BackgroundImage.GetPixel(ptPic_MouseLocation.X, ptPic_MouseLocation.Y);
+                        Color_ForceColor = Selection.BackgroundImage.GetPixel((int)(ptGrab.X / ZoomFactor), (int)(ptGrab.Y / ZoomFactor));
                     }
                     catch (Exception)
                     { }
@@ -805,7 +810,7 @@ namespace Pictus
                 case enuMode.SampleColor_Fill:
                     try
                     {
-                        Color_Fill = Selection.BackgroundImage.GetPixel(ptPic_MouseLocation.X, ptPic_MouseLocation.Y);
+                        Color_Fill = Selection.BackgroundImage.GetPixel((int)(ptGrab.X / ZoomFactor), (int)(ptGrab.Y / ZoomFactor));
                     }
                     catch (Exception)
                     { }
@@ -814,7 +819,7 @@ namespace Pictus
                 case enuMode.SampleColor_Border:
                     try
                     {
-                        Color_Border = Selection.BackgroundImage.GetPixel(ptPic_MouseLocation.X, ptPic_MouseLocation.Y);
+                        Color_Border = Selection.BackgroundImage.GetPixel((int)(ptGrab.X / ZoomFactor), (int)(ptGrab.Y / ZoomFactor));
                     }
                     catch (Exception)
                     { }
@@ -823,7 +828,7 @@ namespace Pictus
                 case enuMode.SampleColor_Transparent:
                     try
                     {
-                        Color_Transparent = Selection.BackgroundImage.GetPixel(ptPic_MouseLocation.X, ptPic_MouseLocation.Y);
+                        Color_Transparent = Selection.BackgroundImage.GetPixel((int)(ptGrab.X / ZoomFactor), (int)(ptGrab.Y / ZoomFactor));
                     }
                     catch (Exception)
                     { }

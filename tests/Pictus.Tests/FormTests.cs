@@ -62,11 +62,19 @@ namespace Pictus.Tests
         internal static GroupBox Open(enuControlButtons eButton)
         {
             Container.Pic_MouseMove(null, new MouseEventArgs(MouseButtons.None, 0, 1000, 900, 0));
-            System.DateTime dtEnd = System.DateTime.Now.AddMilliseconds(300);
-            while (System.DateTime.Now < dtEnd)
-                Application.DoEvents();
+            Pump(300);
             Hover(formPictus.lstControl[(int)eButton]);
             return Group(eButton);
+        }
+
+        /// <summary>
+        /// Lets the window's timers run for a while, from inside Ui.Run.
+        /// </summary>
+        internal static void Pump(int intMilliseconds)
+        {
+            System.DateTime dtEnd = System.DateTime.Now.AddMilliseconds(intMilliseconds);
+            while (System.DateTime.Now < dtEnd)
+                Application.DoEvents();
         }
 
         internal static Bitmap Filled(int intWidth, int intHeight, Color clr)
@@ -105,7 +113,7 @@ namespace Pictus.Tests
         [Fact]
         public void Hovering_a_control_button_opens_its_group_where_a_click_runs_a_button()
         {
-            Ui.Run(() => { Ui.Form.Filename = "some.png"; });
+            Ui.Run(() => { Ui.Form.Filename = "some.png"; Cursor.Position = new Point(1000, 900); });
             Ui.Run(() =>
             {
                 GroupBox grbFile = Open(enuControlButtons.File);
@@ -115,7 +123,7 @@ namespace Pictus.Tests
                 Click(Element<Button>(grbFile, "New"));
                 Assert.Equal("", Ui.Form.Filename);
             });
-            // the pointer itself is elsewhere: the group closes
+            // the real pointer rests elsewhere: tmrGrbHide closes the group
             Ui.Wait(600);
             Assert.False(Ui.Run(() => Group(enuControlButtons.File).Visible));
         }
