@@ -56,13 +56,21 @@ namespace Pictus.Tests
         }
 
         /// <summary>
-        /// Moves off the groups and lets tmrGrbHide close them (the real pointer rests elsewhere),
-        /// then hovers the control button, which opens its group.
+        /// Moves off the groups and lets tmrGrbHide close them (the real pointer rests elsewhere).
+        /// </summary>
+        internal static void CloseGroups()
+        {
+            Cursor.Position = new Point(1000, 900);
+            Container.Pic_MouseMove(null, new MouseEventArgs(MouseButtons.None, 0, 1000, 900, 0));
+            Pump(300);
+        }
+
+        /// <summary>
+        /// Hovers the control button, which opens its group.
         /// </summary>
         internal static GroupBox Open(enuControlButtons eButton)
         {
-            Container.Pic_MouseMove(null, new MouseEventArgs(MouseButtons.None, 0, 1000, 900, 0));
-            Pump(300);
+            CloseGroups();
             Hover(formPictus.lstControl[(int)eButton]);
             return Group(eButton);
         }

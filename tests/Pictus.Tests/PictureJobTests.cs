@@ -34,8 +34,13 @@ namespace Pictus.Tests
             get { return Container.lstElements.Select(e => e.obj).OfType<SPObjects.Label>().First().Text.Trim(); }
         }
 
+        /// <summary>
+        /// File > New drops any selection a test before left; then the picture is bmp.
+        /// </summary>
         private static void Start(Bitmap bmp)
         {
+            Click(Element<Button>(Open(enuControlButtons.File), "New"));
+            CloseGroups();
             Ui.Form.ZoomIndex = 2;
             Ui.Form.Image_Edit = bmp;
         }
@@ -152,6 +157,7 @@ namespace Pictus.Tests
                 Assert.Equal(Color.Gray.ToArgb(), Ui.Form.Image_Edit.GetPixel(10, 10).ToArgb());
 
                 Start(Square());
+                grbFloodFill = Open(enuControlButtons.FloodFill);
                 CheckBox chxEdge = Element<CheckBox>(grbFloodFill, "Edge Only");
                 Click(chxEdge);
                 Seed(grbFloodFill, new Point(7, 8));
@@ -205,7 +211,7 @@ namespace Pictus.Tests
                 Assert.Equal(Color.FromArgb(1, 1, 1).ToArgb(), Ui.Form.Image_Edit.GetPixel(0, 0).ToArgb());
                 Assert.Equal(Color.White.ToArgb(), Ui.Form.Image_Edit.GetPixel(1, 0).ToArgb());
                 Start(bmp);
-                Click(Element<Button>(grbForceColor, "Remove BlackAndWhite"));
+                Click(Element<Button>(Open(enuControlButtons.ForceColor), "Remove BlackAndWhite"));
                 Assert.Equal(Color.FromArgb(1, 1, 1).ToArgb(), Ui.Form.Image_Edit.GetPixel(0, 0).ToArgb());
                 Assert.Equal(Color.FromArgb(254, 254, 254).ToArgb(), Ui.Form.Image_Edit.GetPixel(1, 0).ToArgb());
                 Assert.Equal(Color.FromArgb(0, 0, 1).ToArgb(), Ui.Form.Image_Edit.GetPixel(2, 0).ToArgb());

@@ -50,7 +50,16 @@ namespace Pictus.Tests
             }
         }
 
+        /// <summary>
+        /// Runs func on the UI thread, once the window is up.
+        /// </summary>
         public static T Run<T>(Func<T> func)
+        {
+            formPictus frm = Form;
+            return RunRaw(func);
+        }
+
+        private static T RunRaw<T>(Func<T> func)
         {
             Start();
             T result = default(T);
@@ -78,7 +87,7 @@ namespace Pictus.Tests
             DateTime dtEnd = DateTime.Now.AddMilliseconds(intMilliseconds);
             while (DateTime.Now < dtEnd)
             {
-                Run(() => Application.DoEvents());
+                RunRaw<object>(() => { Application.DoEvents(); return null; });
                 Thread.Sleep(20);
             }
         }
@@ -90,21 +99,24 @@ namespace Pictus.Tests
         {
             get
             {
-                Start();
-                if (_form == null)
+                lock (objLock)
                 {
-                    Run(() => { _form = new formPictus(); _form.Show(); _form.Activate(); });
-                    for (int i = 0; i < 100 && Run(() => _form.ClientSize != Screen.PrimaryScreen.Bounds.Size); i++)
+                    if (_form != null)
+                        return _form;
+                    formPictus frm = RunRaw(() => { formPictus f = new formPictus(); f.Show(); f.Activate(); return f; });
+                    for (int i = 0; i < 100 && RunRaw(() => frm.ClientSize != Screen.PrimaryScreen.Bounds.Size); i++)
                         Wait(50);
                     Wait(500);
-                    Run(() =>
+                    _form = frm;
+                    RunRaw<object>(() =>
                     {
                         Heading_AtStart = FormTests.Container.lstElements.Select(e => e.obj).OfType<SPObjects.Label>().First().Text;
                         Picture_AtStart = FormTests.Picture.cEle.recSP;
                         Shown_AtStart = new Bitmap(_form.Controls.OfType<PictureBox>().First().Image);
+                        return null;
                     });
+                    return _form;
                 }
-                return _form;
             }
         }
     }
