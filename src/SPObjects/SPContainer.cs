@@ -209,10 +209,14 @@ namespace SPObjects
                 if (_recSPArea == value)
                     return;
                 _recSPArea = value;
-                Scroll_Set(HorizontalScroll, _recSPArea.Width, picBase.Width);
-                Scroll_Set(VerticalScroll, _recSPArea.Height, picBase.Height);
+                Scrollbars_Set();
                 NeedsToBeRedrawn = true;
             }
+        }
+        private void Scrollbars_Set()
+        {
+            Scroll_Set(HorizontalScroll, _recSPArea.Width, picBase.Width);
+            Scroll_Set(VerticalScroll, _recSPArea.Height, picBase.Height);
         }
         private void Scroll_Set(ScrollBar scr, int intArea, int intShown)
         {
@@ -237,8 +241,7 @@ namespace SPObjects
         /// </summary>
         private void Pic_SizeChanged(object sender, EventArgs e)
         {
-            Scroll_Set(HorizontalScroll, _recSPArea.Width, picBase.Width);
-            Scroll_Set(VerticalScroll, _recSPArea.Height, picBase.Height);
+            Scrollbars_Set();
             recVisible = new Rectangle(_recVisible.Location, picBase.Size);
         }
         private void Scroll_ValueChanged(object sender, EventArgs e)
