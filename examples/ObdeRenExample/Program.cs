@@ -10,8 +10,9 @@ namespace ObdeRenExample
 {
     /// <summary>
     /// A short tour of ObdeRen's dialogs and panels: each dialog opens in turn, then a form with
-    /// the panels and a classLabelButton; it prints what the user entered, writes and reads a
-    /// rectangle with Math3.Xml_Rec and saves an icon.
+    /// the panels and a classLabelButton; it prints what the user entered, writes the rectangle
+    /// entered in the panelGetRectangle to an XML file with Math3.Xml_Rec, reads it back from
+    /// that file and saves an icon beside it.
     /// </summary>
     static class Program
     {
@@ -35,14 +36,19 @@ namespace ObdeRenExample
             form_GetPoint frmPoint = new form_GetPoint("form_GetPoint: X and Y", new Point(0, 0));
             Print("form_GetPoint " + frmPoint.ShowDialog() + " " + frmPoint.Value);
 
-            formGetDouble_PopUp frmDouble = new formGetDouble_PopUp("formGetDouble_PopUp: a factor ");
+            formGetDouble_PopUp frmDouble = new formGetDouble_PopUp("formGetDouble_PopUp: a factor from 0 to 10 ") { Factor_Min = 0, Factor_Max = 10 };
             Print("formGetDouble_PopUp " + frmDouble.ShowDialog() + " " + frmDouble.Factor);
 
-            Panels();
+            Rectangle rec = Panels();
 
+            string strXml = Path.Combine(Path.GetTempPath(), "ObdeRenExample.xml");
             XmlDocument xDoc = new XmlDocument();
-            XmlNode xNode = Xml_Rec.XML_GetNode(ref xDoc, new Rectangle(10, 20, 300, 200), "area");
-            Print("Xml_Rec " + xNode.OuterXml + " reads back as " + Xml_Rec.Xml_Get(ref xNode));
+            xDoc.AppendChild(Xml_Rec.XML_GetNode(ref xDoc, rec, "area"));
+            xDoc.Save(strXml);
+            XmlDocument xDocRead = new XmlDocument();
+            xDocRead.Load(strXml);
+            XmlNode xNode = xDocRead.DocumentElement;
+            Print("Xml_Rec " + rec + " written to " + strXml + " reads back as " + Xml_Rec.Xml_Get(ref xNode));
 
             string strIcon = Path.Combine(Path.GetTempPath(), "ObdeRenExample.ico");
             using (Bitmap bmp = new Bitmap(32, 32))
@@ -55,9 +61,10 @@ namespace ObdeRenExample
         }
 
         /// <summary>
-        /// The panels and a classLabelButton on one form; their values are printed when it closes.
+        /// The panels and a classLabelButton on one form; their values are printed when it closes,
+        /// and the panelGetRectangle's rectangle is returned.
         /// </summary>
-        private static void Panels()
+        private static Rectangle Panels()
         {
             Form frm = new Form { Text = "ObdeRen panels: edit, then close", Size = new Size(420, 330), BackColor = Color.White, ForeColor = Color.Black };
             panelGetPoint pnlPoint = new panelGetPoint("panelGetPoint", new Point(1, 2)) { Location = new Point(5, 5), Width = 180 };
@@ -71,9 +78,12 @@ namespace ObdeRenExample
             pnlSize.event_ValueChanged = (s, e) => Print("panelGetSize changed " + pnlSize.Value);
             pnlRectangle.eventValueChanged = (s, e) => Print("panelGetRectangle changed " + pnlRectangle.rec);
             pnlCartesian.event_ValueChanged = (s, e) => Print("panel_Cartesian_Integer_Input changed (" + pnlCartesian.X + "," + pnlCartesian.Y + ")");
-            lbtn.Click += (s, e) => Print("classLabelButton \"" + lbtn.Text + "\" toggled " + lbtn.Toggled);
+            // MouseClick, not Click: it runs after the button's own MouseClick has toggled it and
+            // moved to its next text.
+            lbtn.MouseClick += (s, e) => Print("classLabelButton \"" + lbtn.Text + "\" toggled " + lbtn.Toggled);
             frm.ShowDialog();
             Print("panels " + pnlPoint.Value + " " + pnlSize.Value + " " + pnlRectangle.rec + " (" + pnlCartesian.X + "," + pnlCartesian.Y + ")");
+            return pnlRectangle.rec;
         }
 
         private static void Print(string strLine)

@@ -5,8 +5,8 @@ using System.Windows.Forms;
 namespace IPTools
 {
     /// <summary>
-    /// A TextBox for a decimal number: it takes digits, '-', the culture's decimal separator and
-    /// control keys.
+    /// A TextBox for a decimal number: it takes digits, a leading '-', one of the culture's decimal
+    /// separator and control keys.
     /// </summary>
     public class textBox_NumericInput_Double : TextBox
     {
@@ -31,7 +31,12 @@ namespace IPTools
         private void TextBox_KeyPress(object sender, KeyPressEventArgs e)
         {
             string strSeparator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-            if (char.IsControl(e.KeyChar) || char.IsDigit(e.KeyChar) || e.KeyChar == '-' || strSeparator.IndexOf(e.KeyChar) >= 0)
+            string strRest = Text.Remove(SelectionStart, SelectionLength);
+            if (char.IsControl(e.KeyChar) || char.IsDigit(e.KeyChar))
+                return;
+            if (e.KeyChar == '-' && SelectionStart == 0 && !strRest.Contains("-"))
+                return;
+            if (strSeparator.IndexOf(e.KeyChar) >= 0 && !strRest.Contains(strSeparator))
                 return;
             e.Handled = true;
         }

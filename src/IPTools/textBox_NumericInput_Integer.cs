@@ -14,7 +14,8 @@ namespace IPTools
         public EventHandler eventValueChanged { get { return _eventValueChanged; } set { _eventValueChanged = value; } }
 
         /// <summary>
-        /// 0 while the text holds no whole number.
+        /// 0 while the text holds no whole number; setting the number the text already holds
+        /// leaves the text as typed.
         /// </summary>
         public int Value
         {
@@ -23,7 +24,7 @@ namespace IPTools
                 int intValue;
                 return int.TryParse(Text, out intValue) ? intValue : 0;
             }
-            set { Text = value.ToString(); }
+            set { if (value != Value) Text = value.ToString(); }
         }
 
         public textBox_NumericInput_Integer()

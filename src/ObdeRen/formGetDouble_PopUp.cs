@@ -134,8 +134,7 @@ namespace ObdeRen
         }
         private void Ok()
         {
-            // Writes the field directly, bypassing the Min/Max clamp in the Factor setter.
-            dblFactor = txtFactor.Value;
+            Factor = txtFactor.Value;
 
             DialogResult = DialogResult.OK;
             Close();

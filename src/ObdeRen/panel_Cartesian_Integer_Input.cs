@@ -52,9 +52,11 @@ namespace ObdeRen
                 // 10 and 5, 7 becomes 10 and then 5.
                 if (intX < intMinX) intX = intMinX;
                 if (intX > intMaxX) intX = intMaxX;
-                // Out-of-range typing is replaced, so with Max_X 100, entering 150 shows 100. The
-                // rewrite raises TextChanged, which re-enters this setter with the clamped value.
-                txtX.Text = intX.ToString();
+                // Out-of-range typing is replaced, so with Max_X 100, entering 150 shows 100; text
+                // that already reads as the value, such as "04", stays as typed. The rewrite raises
+                // TextChanged, which re-enters this setter with the clamped value.
+                int intShownX;
+                if (!int.TryParse(txtX.Text, out intShownX) || intShownX != intX) txtX.Text = intX.ToString();
                 txt_FitSize(ref txtX);
                 placeObjects();
                 // The event is raised on every assignment, even when the value is unchanged.
@@ -80,7 +82,8 @@ namespace ObdeRen
                 intY = value;
                 if (intY < intMinY) intY = intMinY;
                 if (intY > intMaxY) intY = intMaxY;
-                txtY.Text = intY.ToString();
+                int intShownY;
+                if (!int.TryParse(txtY.Text, out intShownY) || intShownY != intY) txtY.Text = intY.ToString();
                 txt_FitSize(ref txtY);
                 placeObjects();
                 valueChanged();
@@ -164,7 +167,10 @@ namespace ObdeRen
             if(txt.Text.Length==0) txt.Text="0";
             // The coordinate is chosen by a 'Y' in the box's Name: "txtY" maps to Y, and any name
             // without it maps to X.
-            if (txt.Name.Contains('Y')) Y = Convert.ToInt32(txt.Text); else X = Convert.ToInt32(txt.Text);
+            // Text that holds no number yet, such as a lone "-", leaves the coordinate as it was.
+            int intValue;
+            if (!int.TryParse(txt.Text, out intValue)) return;
+            if (txt.Name.Contains('Y')) Y = intValue; else X = intValue;
         }
         private void placeObjects()
         {

@@ -102,6 +102,13 @@ namespace Pictus.Tests
                 Assert.Equal(DialogResult.OK, frm.DialogResult);
                 Assert.Equal(7, frm.Value);
 
+                form_GetInteger frmTyped = Shown(new form_GetInteger("Count", 0));
+                Type("-");
+                Type("1");
+                Type("7");
+                Type("{ENTER}");
+                Assert.Equal(-17, frmTyped.Value);
+
                 form_GetInteger frmCancel = Shown(new form_GetInteger("Count", 5));
                 Escape(Boxes<TextBox>(frmCancel)[0]);
                 Assert.Equal(DialogResult.Cancel, frmCancel.DialogResult);
@@ -148,7 +155,7 @@ namespace Pictus.Tests
         }
 
         [Fact]
-        public void formGetDouble_PopUp_keeps_Factor_within_Min_and_Max()
+        public void formGetDouble_PopUp_keeps_Factor_within_Min_and_Max_set_or_typed()
         {
             Ui.Run(() =>
             {
@@ -160,6 +167,10 @@ namespace Pictus.Tests
                 Assert.Equal(10, frm.Factor);
                 frm.Factor = -5;
                 Assert.Equal(0, frm.Factor);
+                Shown(frm);
+                Type("25");
+                Type("{ENTER}");
+                Assert.Equal(10, frm.Factor);
             });
         }
 
@@ -199,7 +210,7 @@ namespace Pictus.Tests
         }
 
         [Fact]
-        public void panel_Cartesian_Integer_Input_clamps_to_Min_and_Max_and_reads_an_empty_box_as_0()
+        public void panel_Cartesian_Integer_Input_clamps_to_Min_and_Max_reads_an_empty_box_as_0_and_waits_on_a_lone_minus()
         {
             Ui.Run(() =>
             {
@@ -219,6 +230,19 @@ namespace Pictus.Tests
                 Assert.Equal(0, pnl.Y);
                 Assert.Equal("0", txt[1].Text);
                 Assert.True(intChanges >= 3);
+
+                Form frm = new Form();
+                frm.Controls.Add(pnl);
+                Shown(frm);
+                txt[0].Focus();
+                txt[0].SelectAll();
+                Type("-");
+                Assert.Equal("-", txt[0].Text);
+                Assert.Equal(100, pnl.X);
+                txt[0].Text = "0";
+                Type("{END}42");
+                Assert.Equal(42, pnl.X);
+                frm.Dispose();
             });
         }
 
@@ -296,7 +320,7 @@ namespace Pictus.Tests
                 Assert.Equal(2, intChanges);
                 string strSeparator = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                 txtDouble.Focus();
-                Type("-1" + strSeparator + "5e");
+                Type("-1" + strSeparator + "5e" + strSeparator + "-");
                 Assert.Equal(-1.5, txtDouble.Value);
                 txtAlpha.Focus();
                 Type("xaYy");
