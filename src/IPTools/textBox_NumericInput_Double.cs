@@ -5,8 +5,8 @@ using System.Windows.Forms;
 namespace IPTools
 {
     /// <summary>
-    /// A TextBox for a decimal number: it takes digits, a leading '-', one of the culture's decimal
-    /// separator and control keys.
+    /// A TextBox for a decimal number: it takes digits, a leading '-', the culture's decimal
+    /// separator once and control keys.
     /// </summary>
     public class textBox_NumericInput_Double : TextBox
     {
