@@ -55,8 +55,7 @@ namespace ObdeRen
                 // Out-of-range typing is replaced, so with Max_X 100, entering 150 shows 100; text
                 // that already reads as the value, such as "04", stays as typed. The rewrite raises
                 // TextChanged, which re-enters this setter with the clamped value.
-                int intShownX;
-                if (!int.TryParse(txtX.Text, out intShownX) || intShownX != intX) txtX.Text = intX.ToString();
+                txtX.Value = intX;
                 txt_FitSize(ref txtX);
                 placeObjects();
                 // The event is raised on every assignment, even when the value is unchanged.
@@ -82,8 +81,7 @@ namespace ObdeRen
                 intY = value;
                 if (intY < intMinY) intY = intMinY;
                 if (intY > intMaxY) intY = intMaxY;
-                int intShownY;
-                if (!int.TryParse(txtY.Text, out intShownY) || intShownY != intY) txtY.Text = intY.ToString();
+                txtY.Value = intY;
                 txt_FitSize(ref txtY);
                 placeObjects();
                 valueChanged();
