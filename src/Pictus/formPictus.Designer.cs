@@ -227,9 +227,9 @@ namespace Pictus
                         }
 
                         SPContainer.Building_Start();
-                        Selection.BackgroundImage = new Bitmap(Clipboard.GetImage());
-                        Selection.BackgroundImage.MakeTransparent(Color_Transparent);
-                        Selection.cEle.rec = recSelection = new Rectangle(0, 0, Selection.BackgroundImage.Width, Selection.BackgroundImage.Height);
+                        bmpSelection = new Bitmap(Clipboard.GetImage());
+                        bmpSelection.MakeTransparent(Color_Transparent);
+                        Selection.cEle.rec = recSelection = new Rectangle(0, 0, bmpSelection.Width, bmpSelection.Height);
                         Selection_Build_PlaceHandles();
                         SPContainer.Building_Complete();
                     }
@@ -249,19 +249,19 @@ namespace Pictus
                             break;
                         case Keys.Left:
                             recSelection = new Rectangle(new Point(recSelection.Left - 1, recSelection.Top), recSelection.Size);
-                            Selection.cEle.rec = recSelection;
+                            Selection.cEle.rec = recSelectionZoom;
                             break;
                         case Keys.Right:
                             recSelection = new Rectangle(new Point(recSelection.Left + 1, recSelection.Top), recSelection.Size);
-                            Selection.cEle.rec = recSelection;
+                            Selection.cEle.rec = recSelectionZoom;
                             break;
                         case Keys.Up:
                             recSelection = new Rectangle(new Point(recSelection.Left, recSelection.Top - 1), recSelection.Size);
-                            Selection.cEle.rec = recSelection;
+                            Selection.cEle.rec = recSelectionZoom;
                             break;
                         case Keys.Down:
                             recSelection = new Rectangle(new Point(recSelection.Left, recSelection.Top + 1), recSelection.Size);
-                            Selection.cEle.rec = recSelection;
+                            Selection.cEle.rec = recSelectionZoom;
                             break;
                     }
                     break;
@@ -289,7 +289,7 @@ namespace Pictus
             switch (eEdit)
             {
                 case enuEdit.Move:
-                    ptSelect_MouseLocation = new Point(MousePosition.X - ptGrab.X - pic.Left, MousePosition.Y - ptGrab.Y - pic.Top);
+                    ptSelect_MouseLocation = new Point((int)((MousePosition.X - ptGrab.X - pic.Left) / ZoomFactor), (int)((MousePosition.Y - ptGrab.Y - pic.Top) / ZoomFactor));
                     recSelection = new Rectangle(ptSelect_MouseLocation, recSelection.Size);
                     break;
                 case enuEdit.Select:
@@ -300,7 +300,7 @@ namespace Pictus
                     classSweepAndPrune_Element cEleTemp = SPContainer.cEleUnderMouse;
                     if (cEleTemp != null)
                         Message(cEleTemp.Name);
-                    Point ptScreenWindow1 = new Point(MousePosition.X - pic.Left, MousePosition.Y - pic.Top);
+                    Point ptScreenWindow1 = new Point((int)((MousePosition.X - pic.Left) / ZoomFactor), (int)((MousePosition.Y - pic.Top) / ZoomFactor));
                     switch (ePullCorner)
                     {
                         case enuEdit_PullCorners.TL:
@@ -524,7 +524,7 @@ namespace Pictus
             Bitmap bmp = new Bitmap(Selection.BackgroundImage);
             bool bolBuildingInProgress = SPContainer.BuildingInProgress;
             SPContainer.Building_Start();
-            Selection.cEle.rec = new Rectangle(0, 0, bmp.Width, bmp.Height);
+            Selection.cEle.rec = _recSelection = new Rectangle(0, 0, bmp.Width, bmp.Height);
             eEdit = enuEdit.Hold;
             pic.Width = bmp.Width;
             pic.Height = bmp.Height;
@@ -546,7 +546,7 @@ namespace Pictus
                 bmpSelection = (Bitmap)Clipboard.GetImage();
                 bmpSelection.MakeTransparent(Color_Transparent);
                 recSelection = new Rectangle(0, 0, bmpSelection.Width, bmpSelection.Height);
-                Selection.cEle.rec = recSelection;
+                Selection.cEle.rec = recSelectionZoom;
                 Selection_Build();
                 if (pic.Width < Selection.Width)
                     pic.Width = Selection.Width;
@@ -568,7 +568,7 @@ namespace Pictus
                 bmpSelection = (Bitmap)Clipboard.GetImage();
                 bmpSelection.MakeTransparent(Color_Transparent);
                 recSelection = new Rectangle(0, 0, bmpSelection.Width, bmpSelection.Height);
-                Selection.cEle.rec = recSelection;
+                Selection.cEle.rec = recSelectionZoom;
                 Selection_Build();
                 pic.Size = bmpSelection.Size;
                 SPContainer.recSPArea = new Rectangle(0, 0, pic.Right, pic.Bottom);
@@ -581,65 +581,84 @@ namespace Pictus
 
         private void mnuEditSelection_Copy_Click(object sender, EventArgs e)
         {
+            if (Selection == null)
+                return;
             Bitmap bmp = new Bitmap(Selection.BackgroundImage);
             Clipboard.SetImage(bmp);
         }
 
         private void mnuEditSelection_Cut_Click(object sender, EventArgs e)
         {
+            if (Selection == null)
+                return;
             Clipboard.SetImage(new Bitmap(Selection.BackgroundImage));
             Selection_Destroy();
         }
 
         private void mnuEditFlip_Horizontal_Click(object sender, EventArgs e)
         {
+            if (Selection == null)
+                return;
             Bitmap bmp = new Bitmap(Selection.BackgroundImage);
             bmp.RotateFlip(RotateFlipType.RotateNoneFlipX);
             SPContainer.Building_Start();
+            bmpSelection = bmp;
             Selection.BackgroundImage = new Bitmap(bmp);
             SPContainer.Building_Complete();
         }
 
         private void mnuEditFlip_Vertical_Click(object sender, EventArgs e)
         {
+            if (Selection == null)
+                return;
             Bitmap bmp = new Bitmap(Selection.BackgroundImage);
             bmp.RotateFlip(RotateFlipType.Rotate180FlipX);
             SPContainer.Building_Start();
+            bmpSelection = bmp;
             Selection.BackgroundImage = new Bitmap(bmp);
             SPContainer.Building_Complete();
         }
 
         private void mnuEditRotate_QuarterTurn_Click(object sender, EventArgs e)
         {
+            if (Selection == null)
+                return;
             Point pt = new Point(recSelection.Left + recSelection.Width / 2, recSelection.Top + recSelection.Height / 2);
             Bitmap bmp = new Bitmap(Selection.BackgroundImage);
             bmp.RotateFlip(RotateFlipType.Rotate90FlipNone);
             SPContainer.Building_Start();
+            bmpSelection = new Bitmap(bmp);
             Selection.BackgroundImage = bmp;
             _recSelection = new Rectangle(new Point(pt.X - bmp.Width / 2, pt.Y - bmp.Height / 2), bmp.Size);
-            Selection.cEle.rec = recSelection;
+            Selection.cEle.rec = recSelectionZoom;
             Selection_Build_PlaceHandles();
             SPContainer.Building_Complete();
         }
 
         private void mnuEditRotate_HalfTurn_Click(object sender, EventArgs e)
         {
+            if (Selection == null)
+                return;
             Bitmap bmp = new Bitmap(Selection.BackgroundImage);
             bmp.RotateFlip(RotateFlipType.Rotate180FlipNone);
             SPContainer.Building_Start();
+            bmpSelection = bmp;
             Selection.BackgroundImage = new Bitmap(bmp);
             SPContainer.Building_Complete();
         }
 
         private void mnuEditRotate_ThreeQuarterTurn_Click(object sender, EventArgs e)
         {
+            if (Selection == null)
+                return;
             Point pt = new Point(recSelection.Left + recSelection.Width / 2, recSelection.Top + recSelection.Height / 2);
             Bitmap bmp = new Bitmap(Selection.BackgroundImage);
             bmp.RotateFlip(RotateFlipType.Rotate270FlipNone);
             SPContainer.Building_Start();
+            bmpSelection = new Bitmap(bmp);
             Selection.BackgroundImage = bmp;
             _recSelection = new Rectangle(new Point(pt.X - bmp.Width / 2, pt.Y - bmp.Height / 2), bmp.Size);
-            Selection.cEle.rec = recSelection;
+            Selection.cEle.rec = recSelectionZoom;
             Selection_Build_PlaceHandles();
             SPContainer.Building_Complete();
         }
@@ -891,8 +910,12 @@ namespace Pictus
                     SPContainer.Building_Start();
                     proBar.Hide();
                     Selection.BackgroundImage = bmp;
+                    // a rebuild shows bmpSelection; the unrotated image stays the base of the next turn
+                    if (_bmpSelection != null)
+                        _bmpSelection.Dispose();
+                    _bmpSelection = new Bitmap(bmp);
                     _recSelection = new Rectangle(new Point(pt.X - bmp.Width / 2, pt.Y - bmp.Height / 2), bmp.Size);
-                    Selection.cEle.rec = recSelection;
+                    Selection.cEle.rec = recSelectionZoom;
                     Selection_Build_PlaceHandles();
                     SPContainer.Building_Complete();
                     break;
@@ -1017,7 +1040,7 @@ namespace Pictus
 
         private void ProBar_Ready(int intMax)
         {
-            proBar.Visible = false;
+            proBar.Visible = true;
             proBar.BringToFront();
             proBar.Min = 0;
             proBar.Max = intMax;
@@ -1218,10 +1241,9 @@ namespace Pictus
             Selection_Paste();
             eEdit = enuEdit.idle;
             eMode = enuMode.idle;
-            using (System.IO.MemoryStream ms = new System.IO.MemoryStream(System.IO.File.ReadAllBytes(strFilename)))
-            {
-                Image_Edit = (Bitmap)Image.FromStream(ms);
-            }
+            // the stream stays open: an image reads from its stream for as long as it lives
+            System.IO.MemoryStream ms = new System.IO.MemoryStream(System.IO.File.ReadAllBytes(strFilename));
+            Image_Edit = (Bitmap)Image.FromStream(ms);
             Filename = strFilename;
             Message(Filename + " Loaded...");
         }
@@ -1242,6 +1264,7 @@ namespace Pictus
             catch (Exception ex)
             {
                 System.Diagnostics.Debug.Print(ex.Message);
+                Message("Save: " + ex.Message);
             }
         }
 
@@ -1254,7 +1277,7 @@ namespace Pictus
             if (sp.ShowDialog() == DialogResult.OK)
             {
                 Image_Edit.Save(sp.FileName);
-
+                Filename = sp.FileName;
                 Message(Filename + "  saved...");
             }
 
@@ -1597,16 +1620,19 @@ namespace Pictus
             SPContainer.Building_Start();
             proBar.Hide();
             Selection.BackgroundImage = bmp;
+            if (_bmpSelection != null)
+                _bmpSelection.Dispose();
+            _bmpSelection = new Bitmap(bmp);
             _recSelection = new Rectangle(new Point(pt.X - bmp.Width / 2, pt.Y - bmp.Height / 2), bmp.Size);
             if (_recSelection.X < 0)
                 _recSelection.X = 0;
             if (_recSelection.Y < 0)
                 _recSelection.Y = 0;
-            Selection.cEle.rec = recSelection;
+            Selection.cEle.rec = recSelectionZoom;
             if (_recSelection.Right > pic.Width)
-                pic.Width = _recSelection.Width;
+                pic.Width = _recSelection.Right;
             if (_recSelection.Bottom > pic.Height)
-                pic.Height = _recSelection.Height;
+                pic.Height = _recSelection.Bottom;
             int intW = SPContainer.Width;
             int intH = SPContainer.Height;
             if (pic.Right > intW)
@@ -1614,7 +1640,7 @@ namespace Pictus
             if (pic.Bottom > intH)
                 intH = pic.Bottom;
             SPContainer.recSPArea = new Rectangle(0, 0, intW, intH);
-            Selection.cEle.rec = recSelection;
+            Selection.cEle.rec = recSelectionZoom;
             Selection_Build_PlaceHandles();
             SPContainer.Building_Complete();
             eEdit = enuEdit.Hold;
@@ -1652,7 +1678,7 @@ namespace Pictus
             {
                 gfx.DrawImage(Image_Edit, new Point(0, 0));
                 Rectangle rec = new Rectangle(0, 0, Selection.BackgroundImage.Width, Selection.BackgroundImage.Height);
-                Rectangle recTemp = Selection.cEle.rec;
+                Rectangle recTemp = recSelection;
                 gfx.DrawImage(Selection.BackgroundImage, recTemp, rec, GraphicsUnit.Pixel);
             }
             bool bolIsBuildingAlready = SPContainer.BuildingInProgress;
@@ -1757,11 +1783,11 @@ namespace Pictus
                     break;
                 case enuEdit.Select:
                     Selection.cEle.rec = recSelectionZoom;
-                    Selection.BackgroundImage = new Bitmap(Selection.cEle.rec.Width, Selection.cEle.rec.Height);
+                    Selection.BackgroundImage = new Bitmap(recSelection.Width, recSelection.Height);
                     using (Graphics gfx = Graphics.FromImage(Selection.BackgroundImage))
                     {
-                        Rectangle srcRec = Selection.cEle.rec;
-                        Rectangle dstRec = new Rectangle(0, 0, Selection.cEle.rec.Width, Selection.cEle.rec.Height);
+                        Rectangle srcRec = recSelection;
+                        Rectangle dstRec = new Rectangle(0, 0, recSelection.Width, recSelection.Height);
                         gfx.DrawImage(pic.Image, dstRec, srcRec, GraphicsUnit.Pixel);
                     }
                     break;

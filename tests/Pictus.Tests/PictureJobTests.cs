@@ -100,6 +100,42 @@ namespace Pictus.Tests
             });
         }
 
+        [Fact]
+        public void File_Save_of_a_new_picture_shows_why_it_failed_and_Save_As_makes_Save_write_the_new_file()
+        {
+            string strFirst = TempPng(Color.Blue, 40, 30);
+            string strAs = Path.Combine(Path.GetTempPath(), "pictusSaveAs" + System.Guid.NewGuid().ToString("N") + ".png");
+            Ui.Run(() =>
+            {
+                Start(Filled(20, 30, Color.Red));
+                Click(Element<Button>(Open(enuControlButtons.File), "Save"));
+                Assert.StartsWith("Save: ", Heading);
+
+                File_Load(strFirst);
+                // the name is typed into the dialog once it is up, then its Save button is pressed
+                Timer tmr = new Timer { Interval = 1000 };
+                tmr.Tick += (s, e) =>
+                {
+                    if (tmr.Tag == null)
+                        SendKeys.SendWait(strAs);
+                    else
+                        Application.OpenForms.Cast<Form>().Last().AcceptButton.PerformClick();
+                    tmr.Enabled = tmr.Tag == null;
+                    tmr.Tag = tmr;
+                };
+                tmr.Start();
+                Click(Element<Button>(Open(enuControlButtons.File), "SaveAs"));
+                Assert.Equal(strAs, Ui.Form.Filename);
+                Assert.Equal(strAs + "  saved...", Heading);
+                Ui.Form.Image_Edit = Filled(40, 30, Color.Green);
+                Click(Element<Button>(Open(enuControlButtons.File), "Save"));
+                using (Bitmap bmp = new Bitmap(strAs))
+                    Assert.Equal(Color.Green.ToArgb(), bmp.GetPixel(5, 5).ToArgb());
+                using (Bitmap bmp = new Bitmap(strFirst))
+                    Assert.Equal(Color.Blue.ToArgb(), bmp.GetPixel(5, 5).ToArgb());
+            });
+        }
+
         /// <summary>
         /// A black square frame from (5,5) to (14,14) on white, a grey pixel inside it.
         /// </summary>

@@ -165,6 +165,9 @@ namespace Pictus.Tests
                     Mouse("wheel", new Point(25, 20), MouseButtons.None, 120);
                 // 90 degrees: 30x20 becomes 20x30 about the centre (25,20)
                 Assert.Equal(new Rectangle(15, 5, 20, 30), Selection.cEle.rec);
+                // a nudge keeps the turned image
+                Key(Keys.Right);
+                Assert.Equal(new Size(20, 30), Selection.BackgroundImage.Size);
             });
         }
 
@@ -200,6 +203,8 @@ namespace Pictus.Tests
                 Menu("Rotate", "270°");
                 Assert.Equal(new Rectangle(10, 10, 30, 20), Selection.cEle.rec);
                 Menu("Rotate", "180°");
+                Assert.Equal(Argb(bmpLifted, 0, 0), Argb(Selection.BackgroundImage, 29, 19));
+                Key(Keys.Right);
                 Assert.Equal(Argb(bmpLifted, 0, 0), Argb(Selection.BackgroundImage, 29, 19));
             });
         }
@@ -253,6 +258,53 @@ namespace Pictus.Tests
                 Mouse("up", new Point(20, 20));
                 Assert.Equal(Argb(bmp, 20, 20), Ui.Form.Color_Transparent.ToArgb());
                 Ui.Form.Color_Transparent = Color.FromArgb(1, 2, 3);
+            });
+        }
+
+        [Fact]
+        public void Copy_Cut_Flip_and_Rotate_without_a_selection_leave_the_picture()
+        {
+            Ui.Run(() =>
+            {
+                Bitmap bmp = Gradient(60, 50);
+                Start(bmp, false);
+                Ui.Form.ControlKey = true;
+                Key(Keys.C);
+                Key(Keys.X);
+                Ui.Form.ControlKey = false;
+                Menu("Copy");
+                Menu("Cut");
+                Menu("Flip", "Horizontal");
+                Menu("Flip", "Vertical");
+                Menu("Rotate", "90°");
+                Menu("Rotate", "180°");
+                Menu("Rotate", "270°");
+                Assert.Null(Selection);
+                Assert.Equal(Argb(bmp, 12, 13), Argb(Ui.Form.Image_Edit, 12, 13));
+            });
+        }
+
+        [Fact]
+        public void At_200_percent_a_drag_lifts_moves_and_pastes_the_pixels_under_the_pointer()
+        {
+            Ui.Run(() =>
+            {
+                Bitmap bmp = Gradient(60, 50);
+                Start(bmp, false);
+                Ui.Form.ZoomIndex = 4;
+                Pump(300);
+                Drag(new Point(20, 20), new Point(80, 60));
+                Assert.Equal(new Rectangle(20, 20, 60, 40), Selection.cEle.rec);
+                Assert.Equal(Argb(bmp, 12, 13), Argb(Selection.BackgroundImage, 2, 3));
+                Drag(new Point(30, 30), new Point(40, 50));
+                Assert.Equal(new Rectangle(30, 40, 60, 40), Selection.cEle.rec);
+                Key(Keys.Escape);
+                Assert.Equal(Argb(bmp, 10, 10), Argb(Ui.Form.Image_Edit, 15, 20));
+                Drag(new Point(20, 20), new Point(80, 60));
+                // the bottom right corner handle, 8 pixels wide on the screen
+                Drag(new Point(76, 56), new Point(90, 70));
+                Assert.Equal(new Rectangle(20, 20, 70, 50), Selection.cEle.rec);
+                Ui.Form.ZoomIndex = 2;
             });
         }
 
