@@ -43,11 +43,11 @@ namespace Math3 {
         }
 
         public static Rectangle Xml_Get(ref XmlNode xNode) {
-            // Skips the first child, the title text written by XML_GetNode. The four values are
-            // then read by position, not by name, so the X, Y, Width, Height order must match the
-            // writer.
+            // Skips the first child, the title text written by XML_GetNode, where there is one: an
+            // empty title leaves no text node. The four values are then read by position, not by
+            // name, so the X, Y, Width, Height order must match the writer.
             XmlNode xNode_RectTitle = xNode.FirstChild;
-            XmlNode xNode_RectX = xNode_RectTitle.NextSibling;
+            XmlNode xNode_RectX = xNode_RectTitle is XmlElement ? xNode_RectTitle : xNode_RectTitle.NextSibling;
             XmlNode xNode_RectY = xNode_RectX.NextSibling;
             XmlNode xNode_RectWidth = xNode_RectY.NextSibling;
             XmlNode xNode_RectHeight = xNode_RectWidth.NextSibling;

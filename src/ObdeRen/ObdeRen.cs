@@ -10,18 +10,9 @@ using System.Windows.Forms;
 namespace ObdeRen {
     public class classMouseOnControl {
         public static System.Drawing.Point MouseRelTo(Control ctrl) {
-            // Screen coordinates. Subtracts the Location of the control and of each ancestor that
-            // still has a parent. The top-level control's own Location is never subtracted.
-            // Example: mouse at (500,300), a control at (20,10) inside a panel at (5,5) on a form
-            // gives (475,285).
-            System.Drawing.Point ptResult = Control.MousePosition;
-
-            while (ctrl != null && ctrl.Parent != null) {
-                ptResult.X -= ctrl.Location.X;
-                ptResult.Y -= ctrl.Location.Y;
-                ctrl = ctrl.Parent;
-            }
-            return ptResult;
+            // The pointer in the control's client coordinates, wherever its window is and whatever
+            // border or title bar it has.
+            return ctrl.PointToClient(Control.MousePosition);
         }
     }
     public class classIconMaker {
@@ -166,7 +157,8 @@ namespace ObdeRen {
             }
             set {
                 _lstText = value;
-                // Shows the first entry at once, which matches intTextCounter starting at 0.
+                // Shows the first entry at once, and the counting starts again from it.
+                intTextCounter = 0;
                 if (_lstText.Count > 0) this.Text = _lstText[0];
             }
         }
@@ -280,7 +272,8 @@ namespace ObdeRen {
                 if (_img_Highlight != value) {
                     _img_Highlight = value;
                     this.AutoSize = _img_Highlight == null;
-                    this.Image = _img_Highlight;
+                    // at rest the label shows the idle image, where there is one
+                    this.Image = _img_Idle ?? _img_Highlight;
                 }
             }
         }
@@ -290,8 +283,9 @@ namespace ObdeRen {
             }
             set {
                 if (_eventHandler_Click != value) {
+                    // The earlier handler leaves Click, so only the new one runs.
+                    this.Click -= _eventHandler_Click;
                     _eventHandler_Click = value;
-                    // Every new value is added to Click. An earlier handler stays subscribed.
                     this.Click += _eventHandler_Click;
                 }
             }

@@ -70,9 +70,9 @@ namespace ObdeRen
             if (!bolQuitMouseLeave) return;
             Point p = classMouseOnControl.MouseRelTo(this);
 
-            // Closes only when the point lies outside the form's bounds; leaving onto a child
-            // control fires MouseLeave but keeps the form open.
-            if (p.X >= Left && p.Y >= Top && p.X <= Right && p.Y <= Bottom)
+            // Closes only when the point lies outside the form (borderless, so its client area is
+            // all of it); leaving onto a child control fires MouseLeave but keeps the form open.
+            if (p.X >= 0 && p.Y >= 0 && p.X <= Width && p.Y <= Height)
             { }
             else { Quit(); }
         }

@@ -103,8 +103,7 @@ namespace ObdeRen
                     default:
                         break;
                 }
-                // This writes the field, not Value, so typing raises no _event_ValueChanged.
-                this.pt = new Point(x, y);
+                Value = new Point(x, y);
 
             }
             catch (Exception)
@@ -136,9 +135,9 @@ namespace ObdeRen
         {
             textBox_NumericInput_Integer txt = (textBox_NumericInput_Integer)sender;
 
-            // Only Text changes here; pt catches up on the next key pressed in that box.
             int intValue = txt.Value + (e.Delta > 0 ? 1 : -1);
             txt.Text = intValue.ToString();
+            Value = (enuCoordinate)txt.Tag == enuCoordinate.X ? new Point(intValue, txt_Y.Value) : new Point(txt_X.Value, intValue);
         }
     }
 }

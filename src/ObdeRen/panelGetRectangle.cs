@@ -44,7 +44,7 @@ namespace ObdeRen
         {//panel get rectangle size changed find & replace
             placeObjects();
         }
-        public int TxtBoxWidth { get { return intTxtBoxWidth; } set { intTxtBoxWidth = value; } }
+        public int TxtBoxWidth { get { return intTxtBoxWidth; } set { intTxtBoxWidth = value; placeObjects(); } }
         private void placeObjects()
         {//place objects find & replace
             lblHeading.Location = new Point();

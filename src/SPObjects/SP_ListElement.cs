@@ -38,14 +38,14 @@ namespace SPObjects
             }
         }
         /// <summary>
-        /// Inserting at an index equal to Count (the end) is ignored, and the inserted element's
-        /// Parent is left unchanged.
+        /// Inserting at an index equal to Count (the end) is ignored.
         /// </summary>
         public void Insert(int index, ref classSweepAndPrune_Element cEle)
         {
             if (index >= 0 && index < lst.Count)
             {
                 lst.Insert(index, cEle);
+                cEle.Parent = Parent;
             }
         }
         public bool Contains(ref classSweepAndPrune_Element cEle)

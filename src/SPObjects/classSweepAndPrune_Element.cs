@@ -59,16 +59,16 @@ namespace SPObjects
             }
         }
         /// <summary>
-        /// Puts the element just before its parent in draw order, or at position 0 without a
-        /// parent; the parent's index is read after removal, so it already reflects the shorter
-        /// list.
+        /// Puts the element just after its parent in draw order, so that the parent does not paint
+        /// over it, or at position 0 without a parent; the parent's index is read after removal,
+        /// so it already reflects the shorter list.
         /// </summary>
         public void SendToBack()
         {
             this.SPContainer.lstElements.Remove(this);
             if (Parent != null)
             {
-                this.SPContainer.lstElements.Insert(Parent.Index, this);
+                this.SPContainer.lstElements.Insert(Parent.Index + 1, this);
             }
             else this.SPContainer.lstElements.Insert(0, this);
         }
@@ -593,8 +593,8 @@ namespace SPObjects
         }
         Color _backColor = Color.Gray;
         /// <summary>
-        /// A new brush is made on each change and the old one is not disposed here; callers should
-        /// take brushes from the properties rather than keeping them.
+        /// A new brush is made on each change and the old one is disposed; callers should take
+        /// brushes from the properties rather than keeping them.
         /// </summary>
         SolidBrush _sbrBackColor_Dull = new SolidBrush(Color.White);
         public SolidBrush sbrBackColor_Dull { get { return _sbrBackColor_Dull; } }
@@ -607,6 +607,7 @@ namespace SPObjects
                 if (_clrBackColor_Highlight != value)
                 {
                     _clrBackColor_Highlight = value;
+                    _sbrBackColor_Highlight.Dispose();
                     _sbrBackColor_Highlight = new System.Drawing.SolidBrush(_clrBackColor_Highlight);
                     this.NeedsToBeRedrawn = true;
                 }
@@ -622,6 +623,7 @@ namespace SPObjects
                 if (_backColor != value)
                 {
                     _backColor = value;
+                    _sbrBackColor_Dull.Dispose();
                     _sbrBackColor_Dull = new System.Drawing.SolidBrush(_backColor);
                     this.NeedsToBeRedrawn = true;
                     // Propagates only on change, so a child whose colour already differs keeps it

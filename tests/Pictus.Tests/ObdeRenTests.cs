@@ -116,17 +116,24 @@ namespace Pictus.Tests
         }
 
         [Fact]
-        public void form_GetPoint_completes_with_the_typed_point()
+        public void form_GetPoint_reports_each_typed_or_wheeled_change_and_completes_with_the_point()
         {
             Ui.Run(() =>
             {
                 form_GetPoint frm = Shown(new form_GetPoint("Where", new Point(0, 0)));
+                int intChanges = 0;
+                frm._event_ValueChanged = (s, e) => intChanges++;
                 Boxes<TextBox>(frm)[0].Focus();
                 Type("{END}7");
                 Boxes<TextBox>(frm)[1].Focus();
                 Type("{END}9");
+                Assert.True(intChanges > 0);
+                intChanges = 0;
+                Raise(Boxes<TextBox>(frm)[0], "MouseWheel", 120);
+                Assert.Equal(new Point(8, 9), frm.Value);
+                Assert.Equal(1, intChanges);
                 Type("{ENTER}");
-                Assert.Equal(new Point(7, 9), frm.Value);
+                Assert.Equal(new Point(8, 9), frm.Value);
                 Assert.Equal(DialogResult.OK, frm.DialogResult);
             });
         }
@@ -273,6 +280,13 @@ namespace Pictus.Tests
                 Assert.True(bolShown);
                 Assert.Equal("one", lbtn.Text);
                 Assert.False(lbtn.Toggled);
+
+                // the menu opens at the pointer, relative to the label, wherever the window is
+                frm.Location = new Point(200, 150);
+                lbtn.Location = new Point(20, 10);
+                Shown(frm);
+                Cursor.Position = lbtn.PointToScreen(new Point(5, 6));
+                Assert.Equal(new Point(5, 6), classMouseOnControl.MouseRelTo(lbtn));
                 frm.Dispose();
             });
         }
@@ -292,11 +306,17 @@ namespace Pictus.Tests
         }
 
         [Fact]
-        public void Xml_Rec_reads_back_the_rectangle_it_wrote()
+        public void Xml_Rec_reads_back_the_rectangle_it_wrote_with_or_without_a_title()
         {
-            XmlDocument xDoc = new XmlDocument();
-            XmlNode xNode = Xml_Rec.XML_GetNode(ref xDoc, new Rectangle(-3, 4, 50, 60), "area");
-            Assert.Equal(new Rectangle(-3, 4, 50, 60), Xml_Rec.Xml_Get(ref xNode));
+            foreach (string strTitle in new[] { "area", "" })
+            {
+                XmlDocument xDoc = new XmlDocument();
+                xDoc.AppendChild(Xml_Rec.XML_GetNode(ref xDoc, new Rectangle(-3, 4, 50, 60), strTitle));
+                XmlDocument xDocRead = new XmlDocument();
+                xDocRead.LoadXml(xDoc.OuterXml);
+                XmlNode xNode = xDocRead.DocumentElement;
+                Assert.Equal(new Rectangle(-3, 4, 50, 60), Xml_Rec.Xml_Get(ref xNode));
+            }
         }
 
         [Fact]

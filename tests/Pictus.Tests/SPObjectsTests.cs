@@ -186,6 +186,29 @@ namespace Pictus.Tests
         }
 
         [Fact]
+        public void A_child_sent_to_the_back_stays_above_its_parent_and_an_inserted_child_takes_the_parent()
+        {
+            Ui.Run(() =>
+            {
+                SPContainer sp = NewContainer(out System.Windows.Forms.PictureBox picForm);
+                GroupBox grb = new GroupBox(ref sp);
+                grb.Location = new Point(50, 20);
+                grb.Size = new Size(100, 60);
+                grb.BackColor = Color.Blue;
+                Label lbl = NewLabel(sp, new Rectangle(10, 10, 20, 20), Color.Red);
+                grb.cEle.lstEle.Add(ref lbl.cEle);
+                lbl.cEle.SendToBack();
+                sp.NeedsToBeRedrawn = true;
+                Assert.Equal(Color.Red.ToArgb(), Pixel(picForm, 65, 35).ToArgb());
+
+                Label lblInserted = NewLabel(sp, new Rectangle(5, 5, 10, 10), Color.Red);
+                grb.cEle.lstEle.Insert(0, ref lblInserted.cEle);
+                Assert.Same(grb.cEle, lblInserted.cEle.Parent);
+                Assert.Equal(new Point(55, 25), lblInserted.cEle.recSP.Location);
+            });
+        }
+
+        [Fact]
         public void A_right_press_opens_the_nearest_context_menu_up_the_parents()
         {
             Ui.Run(() =>
