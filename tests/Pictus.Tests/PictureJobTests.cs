@@ -114,14 +114,16 @@ namespace Pictus.Tests
                 File_Load(strFirst);
                 // the name is typed into the dialog once it is up, then its Save button is pressed
                 Timer tmr = new Timer { Interval = 1000 };
+                int intTicks = 0;
                 tmr.Tick += (s, e) =>
                 {
-                    if (tmr.Tag == null)
+                    if (intTicks++ == 0)
                         SendKeys.SendWait(strAs);
                     else
+                    {
+                        tmr.Stop();
                         Application.OpenForms.Cast<Form>().Last().AcceptButton.PerformClick();
-                    tmr.Enabled = tmr.Tag == null;
-                    tmr.Tag = tmr;
+                    }
                 };
                 tmr.Start();
                 Click(Element<Button>(Open(enuControlButtons.File), "SaveAs"));
