@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Linq;
 using System.Windows.Forms;
 using Math3;
 using SPObjects;
@@ -89,7 +88,7 @@ namespace Pictus
         private Point _ptSelect_MouseDown = new Point();
         private Point _ptSelect_MouseUp = new Point();
         private Point _ptGrab = new Point();
-        private Point ptptPic_MouseLocation = new Point();
+        private Point _ptPic_MouseLocation = new Point();
         private int _ZoomIndex = 2; // index into the zoom list
         private Point _ptSelect_MouseLocation = new Point();
         private Rectangle _recSelection = new Rectangle(0, 0, 10, 10);
@@ -300,35 +299,35 @@ namespace Pictus
                     classSweepAndPrune_Element cEleTemp = SPContainer.cEleUnderMouse;
                     if (cEleTemp != null)
                         Message(cEleTemp.Name);
-                    Point ptScreenWindow1 = new Point((int)((MousePosition.X - pic.Left) / ZoomFactor), (int)((MousePosition.Y - pic.Top) / ZoomFactor));
+                    Point ptPull = new Point((int)((MousePosition.X - pic.Left) / ZoomFactor), (int)((MousePosition.Y - pic.Top) / ZoomFactor));
                     switch (ePullCorner)
                     {
                         case enuEdit_PullCorners.TL:
-                            recSelection = new Rectangle(ptScreenWindow1, new Size(recSelection.Right - ptScreenWindow1.X, recSelection.Bottom - ptScreenWindow1.Y));
+                            recSelection = new Rectangle(ptPull, new Size(recSelection.Right - ptPull.X, recSelection.Bottom - ptPull.Y));
                             break;
                         case enuEdit_PullCorners.TR:
-                            recSelection = new Rectangle(new Point(recSelection.Left, ptScreenWindow1.Y), new Size(ptScreenWindow1.X - recSelection.Left, recSelection.Bottom - ptScreenWindow1.Y));
+                            recSelection = new Rectangle(new Point(recSelection.Left, ptPull.Y), new Size(ptPull.X - recSelection.Left, recSelection.Bottom - ptPull.Y));
                             break;
                         case enuEdit_PullCorners.BL:
-                            recSelection = new Rectangle(new Point(ptScreenWindow1.X, recSelection.Top), new Size(recSelection.Right - ptScreenWindow1.X, ptScreenWindow1.Y - recSelection.Top));
+                            recSelection = new Rectangle(new Point(ptPull.X, recSelection.Top), new Size(recSelection.Right - ptPull.X, ptPull.Y - recSelection.Top));
                             break;
                         case enuEdit_PullCorners.BR:
-                            recSelection = new Rectangle(recSelection.Location, new Size(ptScreenWindow1.X - recSelection.Left, ptScreenWindow1.Y - recSelection.Top));
+                            recSelection = new Rectangle(recSelection.Location, new Size(ptPull.X - recSelection.Left, ptPull.Y - recSelection.Top));
                             break;
                     }
                     switch (ePullEdge)
                     {
                         case enuEdit_PullEdges.Top:
-                            recSelection = new Rectangle(new Point(recSelection.Left, ptScreenWindow1.Y), new Size(recSelection.Width, recSelection.Bottom - ptScreenWindow1.Y));
+                            recSelection = new Rectangle(new Point(recSelection.Left, ptPull.Y), new Size(recSelection.Width, recSelection.Bottom - ptPull.Y));
                             break;
                         case enuEdit_PullEdges.Bottom:
-                            recSelection = new Rectangle(recSelection.Location, new Size(recSelection.Width, ptScreenWindow1.Y - recSelection.Top));
+                            recSelection = new Rectangle(recSelection.Location, new Size(recSelection.Width, ptPull.Y - recSelection.Top));
                             break;
                         case enuEdit_PullEdges.Left:
-                            recSelection = new Rectangle(new Point(ptScreenWindow1.X, recSelection.Top), new Size(recSelection.Right - ptScreenWindow1.X, recSelection.Height));
+                            recSelection = new Rectangle(new Point(ptPull.X, recSelection.Top), new Size(recSelection.Right - ptPull.X, recSelection.Height));
                             break;
                         case enuEdit_PullEdges.Right:
-                            recSelection = new Rectangle(recSelection.Location, new Size(ptScreenWindow1.X - recSelection.Left, recSelection.Height));
+                            recSelection = new Rectangle(recSelection.Location, new Size(ptPull.X - recSelection.Left, recSelection.Height));
                             break;
                     }
                     break;
@@ -902,8 +901,7 @@ namespace Pictus
                     else
                         RotateRight();
 
-                    Bitmap bmp = new Bitmap(bmpSelection_Unrotated);
-                    bmp = classGraphics.Rotate(bmp, Rotation);
+                    Bitmap bmp = classGraphics.Rotate(bmpSelection_Unrotated, Rotation);
 
                     bmp.MakeTransparent(Color_Transparent);
                     Point pt = new Point(recSelection.Left + recSelection.Width / 2, recSelection.Top + recSelection.Height / 2);
@@ -1049,7 +1047,7 @@ namespace Pictus
 
         private void RemoveColor(bool bolBlack, bool bolWhite)
         {
-            bool tmrStatus = tmrGrbHide.Enabled;
+            bool bolTmrGrbHide_Enabled = tmrGrbHide.Enabled;
             tmrGrbHide.Enabled = false;
             SPContainer.Building_Start();
             Bitmap bmp = new Bitmap(Image_Edit);
@@ -1078,13 +1076,13 @@ namespace Pictus
             }
             proBar.Hide();
             Image_Edit = new Bitmap(bmp);
-            tmrGrbHide.Enabled = tmrStatus;
+            tmrGrbHide.Enabled = bolTmrGrbHide_Enabled;
         }
 
 
         private void ForceColor()
         {
-            bool tmrStatus = tmrGrbHide.Enabled;
+            bool bolTmrGrbHide_Enabled = tmrGrbHide.Enabled;
             tmrGrbHide.Enabled = false;
 
             Bitmap bmp = new Bitmap(Image_Edit);
@@ -1129,7 +1127,7 @@ namespace Pictus
                 }
             }
             Image_Edit = new Bitmap(bmp);
-            tmrGrbHide.Enabled = tmrStatus;
+            tmrGrbHide.Enabled = bolTmrGrbHide_Enabled;
         }
         #endregion
         #endregion
@@ -1217,7 +1215,7 @@ namespace Pictus
         private void btnFile_Load_MouseClick(object sender, EventArgs e)
         {
             OpenFileDialog op = new OpenFileDialog();
-            op.Filter = "images | *.bmp;*.png;*.jpg;*.gif;"; ;
+            op.Filter = "images | *.bmp;*.png;*.jpg;*.gif;";
             op.Multiselect = true;
             op.Title = "Open File";
             if (op.ShowDialog() == DialogResult.OK)
@@ -1229,7 +1227,7 @@ namespace Pictus
                     lstFilenames.Clear();
                     if (op.FileNames.Length > 0)
                     {
-                        lstFilenames.AddRange(op.FileNames.ToList());
+                        lstFilenames.AddRange(op.FileNames);
                         lstFilenames.Remove(op.FileName);
                     }
                 }
@@ -1602,8 +1600,6 @@ namespace Pictus
             Bitmap bmp = new Bitmap(Image_Edit);
             using (Graphics gfx = Graphics.FromImage(bmp))
             {
-                Rectangle rec = new Rectangle(0, 0, Selection.cEle.rec.Width, Selection.cEle.rec.Height);
-                Rectangle recTemp = Selection.cEle.rec;
                 gfx.FillRectangle(new SolidBrush(Color_Transparent), recSelection);
             }
             Image_Edit = bmp;
@@ -1613,8 +1609,7 @@ namespace Pictus
         {
             classRadialCoordinate RC = new classRadialCoordinate(RotateP1, RotateP2);
             Enabled = false;
-            Bitmap bmpTemp = new Bitmap(bmpSelection_Unrotated);
-            Bitmap bmp = classGraphics.Rotate(bmpTemp, (float)(180 * (RC.Radians) / Math.PI));
+            Bitmap bmp = classGraphics.Rotate(bmpSelection_Unrotated, (float)(180 * (RC.Radians) / Math.PI));
             bmp.MakeTransparent(Color_Transparent);
             Point pt = new Point(recSelection.Left + recSelection.Width / 2, recSelection.Top + recSelection.Height / 2);
             SPContainer.Building_Start();
@@ -1648,7 +1643,7 @@ namespace Pictus
         }
 
 
-        #region region Selection Methods
+        #region Selection Methods
         private void Selection_Destroy()
         {
             if (Selection == null)
@@ -1657,9 +1652,9 @@ namespace Pictus
             SPContainer.Building_Start();
             SPContainer.Sub(ref Selection.cEle);
             pic.cEle.lstEle.Remove(ref Selection.cEle);
-            for (int x = 0; x < 4; x++)
+            for (int x = 0; x < (int)enuEdit_PullCorners._numCorners; x++)
                 lstEdit_Selection_Corners[x].Hide();
-            for (int x = 0; x < 4; x++)
+            for (int x = 0; x < (int)enuEdit_PullEdges._numEdges; x++)
                 lstEdit_Selection_Edges[x].Hide();
             Selection = null;
             eEdit = enuEdit.idle;
@@ -1678,16 +1673,15 @@ namespace Pictus
             {
                 gfx.DrawImage(Image_Edit, new Point(0, 0));
                 Rectangle rec = new Rectangle(0, 0, Selection.BackgroundImage.Width, Selection.BackgroundImage.Height);
-                Rectangle recTemp = recSelection;
-                gfx.DrawImage(Selection.BackgroundImage, recTemp, rec, GraphicsUnit.Pixel);
+                gfx.DrawImage(Selection.BackgroundImage, recSelection, rec, GraphicsUnit.Pixel);
             }
             bool bolIsBuildingAlready = SPContainer.BuildingInProgress;
             SPContainer.Building_Start();
             SPContainer.Sub(ref Selection.cEle);
             pic.cEle.lstEle.Remove(ref Selection.cEle);
-            for (int x = 0; x < 4; x++)
+            for (int x = 0; x < (int)enuEdit_PullCorners._numCorners; x++)
                 lstEdit_Selection_Corners[x].Hide();
-            for (int x = 0; x < 4; x++)
+            for (int x = 0; x < (int)enuEdit_PullEdges._numEdges; x++)
                 lstEdit_Selection_Edges[x].Hide();
             Selection = null;
             eEdit = enuEdit.idle;
@@ -1746,8 +1740,8 @@ namespace Pictus
                 SPObjects.Button btn = lstEdit_Selection_Edges[x];
                 btn.BringToFront();
                 btn.Show();
-                enuEdit_PullEdges eCorner = (enuEdit_PullEdges)x;
-                switch (eCorner)
+                enuEdit_PullEdges eEdge = (enuEdit_PullEdges)x;
+                switch (eEdge)
                 {
                     case enuEdit_PullEdges.Top:
                         btn.Left = X;
@@ -1818,9 +1812,9 @@ namespace Pictus
                 Bitmap bmpDull = new Bitmap(Pictus.Properties.Resources.Handle_Dull);
                 Bitmap bmpHighlight = new Bitmap(Pictus.Properties.Resources.Handle_Highlight);
 
-                for (int x = 0; x < 4; x++)
+                for (int x = 0; x < (int)enuEdit_PullCorners._numCorners; x++)
                 {
-                    if (lstEdit_Selection_Corners.Count < 4)
+                    if (lstEdit_Selection_Corners.Count < (int)enuEdit_PullCorners._numCorners)
                     {
                         SPObjects.Button c = new SPObjects.Button(ref SPContainer);
                         c.DrawBorder = true;
@@ -1848,9 +1842,9 @@ namespace Pictus
                     if (!Selection.cEle.lstEle.lst.Contains(lstEdit_Selection_Corners[x].cEle))
                         Selection.cEle.lstEle.Add(ref lstEdit_Selection_Corners[x].cEle);
                 }
-                for (int x = 0; x < 4; x++)
+                for (int x = 0; x < (int)enuEdit_PullEdges._numEdges; x++)
                 {
-                    if (lstEdit_Selection_Edges.Count < 4)
+                    if (lstEdit_Selection_Edges.Count < (int)enuEdit_PullEdges._numEdges)
                     {
                         SPObjects.Button c = new SPObjects.Button(ref SPContainer);
                         c.DrawBorder = true;
@@ -1892,7 +1886,7 @@ namespace Pictus
         }
         private void ControlButtons_Build()
         {
-            int intTemp = 7;
+            int intMargin = 7;
             for (int x = 0; x < 4; x++)
             {
                 enuControlButtons e = (enuControlButtons)x;
@@ -1904,12 +1898,12 @@ namespace Pictus
                         grbFile = new GroupBox(ref SPContainer);
                         grbFile.Text = "File";
 
-                        Button btnTemp = new Button(ref SPContainer); lstControl.Add(btnTemp);
-                        btnTemp.Tag = grbFile;
-                        btnTemp.BackgroundImage = ButtonSetImage(Pictus.Properties.Resources.Button_File_Dull);
-                        btnTemp.MouseEnter = btnControl_MouseEnter;
-                        btnTemp.Size = btnTemp.BackgroundImage.Size;
-                        btnTemp.Location = new Point(intTemp, 2 * intTemp);
+                        Button btnFile_Parent = new Button(ref SPContainer); lstControl.Add(btnFile_Parent);
+                        btnFile_Parent.Tag = grbFile;
+                        btnFile_Parent.BackgroundImage = ButtonSetImage(Pictus.Properties.Resources.Button_File_Dull);
+                        btnFile_Parent.MouseEnter = btnControl_MouseEnter;
+                        btnFile_Parent.Size = btnFile_Parent.BackgroundImage.Size;
+                        btnFile_Parent.Location = new Point(intMargin, 2 * intMargin);
 
                         int intBtnFileWidth = 80;
                         btnFile_New = new Button(ref SPContainer);
@@ -1945,7 +1939,7 @@ namespace Pictus
                         btnFile_Load.Width = btnFile_New.Width = btnFile_Save.Width = btnFile_SaveAs.Width = btnFile_Quit.Width = chxFile_FastLoad.Width = intBtnFileWidth;
                         btnFile_Load.Height = btnFile_New.Height = btnFile_Save.Height = btnFile_SaveAs.Height = btnFile_Quit.Height = chxFile_FastLoad.Height = 12;
 
-                        btnFile_New.Location = new Point(2 * intTemp, 2 * intTemp);
+                        btnFile_New.Location = new Point(2 * intMargin, 2 * intMargin);
                         btnFile_Load.Location = new Point(btnFile_New.Left, btnFile_New.Bottom);
                         btnFile_Save.Location = new Point(btnFile_New.Left, btnFile_Load.Bottom);
                         btnFile_SaveAs.Location = new Point(btnFile_New.Left, btnFile_Save.Bottom);
@@ -1954,8 +1948,8 @@ namespace Pictus
 
                         grbFile.BackColor = Color.White;
                         grbFile.ForeColor = Color.Black;
-                        grbFile.Width = intBtnFileWidth + 3 * intTemp;
-                        grbFile.Height = btnFile_Quit.Bottom + intTemp;
+                        grbFile.Width = intBtnFileWidth + 3 * intMargin;
+                        grbFile.Height = btnFile_Quit.Bottom + intMargin;
                         grbFile.Hide();
 
                         #endregion
@@ -1971,7 +1965,7 @@ namespace Pictus
                         btnEdit_Parent.BackgroundImage = ButtonSetImage(Pictus.Properties.Resources.Button_Edit_Dull);
                         btnEdit_Parent.MouseEnter = btnControl_MouseEnter;
                         btnEdit_Parent.Size = btnEdit_Parent.BackgroundImage.Size;
-                        btnEdit_Parent.Location = new Point(intTemp, 2 * intTemp);
+                        btnEdit_Parent.Location = new Point(intMargin, 2 * intMargin);
 
                         btnEdit_Copy = new Button(ref SPContainer);
                         btnEdit_Copy.Text = "Copy";
@@ -2017,7 +2011,7 @@ namespace Pictus
                         btnEdit_Copy.Height = btnEdit_Cut.Height = btnEdit_Crop.Height = btnEdit_Paste.Height = btnEdit_PasteNew.Height =
                             btnEdit_TransparentColor.Height = lblEdit_Zoom.Height = chxEdit_UseTransparentColor.Height = 12;
 
-                        btnEdit_Copy.Location = new Point(2 * intTemp, 2 * intTemp);
+                        btnEdit_Copy.Location = new Point(2 * intMargin, 2 * intMargin);
                         btnEdit_Cut.Location = new Point(btnEdit_Copy.Left, btnEdit_Copy.Bottom);
                         btnEdit_Crop.Location = new Point(btnEdit_Copy.Left, btnEdit_Cut.Bottom);
                         btnEdit_Paste.Location = new Point(btnEdit_Cut.Left, btnEdit_Crop.Bottom);
@@ -2028,8 +2022,8 @@ namespace Pictus
 
                         grbEdit.BackColor = Color.White;
                         grbEdit.ForeColor = Color.Black;
-                        grbEdit.Width = intBtnEditWidth + 3 * intTemp;
-                        grbEdit.Height = lblEdit_Zoom.Bottom + intTemp;
+                        grbEdit.Width = intBtnEditWidth + 3 * intMargin;
+                        grbEdit.Height = lblEdit_Zoom.Bottom + intMargin;
                         grbEdit.Hide();
 
                         #endregion
@@ -2045,7 +2039,7 @@ namespace Pictus
                         btnFloodFill_Parent.BackgroundImage = ButtonSetImage(Pictus.Properties.Resources.Button_FloodFill_Dull);
                         btnFloodFill_Parent.MouseEnter = btnControl_MouseEnter;
                         btnFloodFill_Parent.Size = btnFloodFill_Parent.BackgroundImage.Size;
-                        btnFloodFill_Parent.Location = new Point(intTemp, 2 * intTemp);
+                        btnFloodFill_Parent.Location = new Point(intMargin, 2 * intMargin);
 
                         int intBtnFloodFillWidth = 0;
                         btnFloodFill_Color_Border = new Button(ref SPContainer);
@@ -2091,7 +2085,7 @@ namespace Pictus
                         btnFloodFill_Color_Border.Width = btnFloodFill_Color_Fill.Width = chxFloodFill_Edge.Width = chxFloodFill_SameColor.Width = btnFloodFill_Seed.Width = intBtnFloodFillWidth;
                         btnFloodFill_Color_Border.Height = btnFloodFill_Color_Fill.Height = chxFloodFill_Edge.Height = chxFloodFill_SameColor.Height = btnFloodFill_Seed.Height = 12;
 
-                        btnFloodFill_Color_Border.Location = new Point(2 * intTemp, 2 * intTemp);
+                        btnFloodFill_Color_Border.Location = new Point(2 * intMargin, 2 * intMargin);
                         btnFloodFill_Color_Fill.Location = new Point(btnFloodFill_Color_Border.Left, btnFloodFill_Color_Border.Bottom);
                         chxFloodFill_Edge.Location = new Point(btnFloodFill_Color_Fill.Left, btnFloodFill_Color_Fill.Bottom);
                         chxFloodFill_SameColor.Location = new Point(chxFloodFill_Edge.Left, chxFloodFill_Edge.Bottom);
@@ -2099,8 +2093,8 @@ namespace Pictus
 
                         grbFloodFill.BackColor = Color.White;
                         grbFloodFill.ForeColor = Color.Black;
-                        grbFloodFill.Width = intBtnFloodFillWidth + 3 * intTemp;
-                        grbFloodFill.Height = btnFloodFill_Seed.Bottom + intTemp;
+                        grbFloodFill.Width = intBtnFloodFillWidth + 3 * intMargin;
+                        grbFloodFill.Height = btnFloodFill_Seed.Bottom + intMargin;
                         grbFloodFill.Hide();
                         #endregion
                         break;
@@ -2115,7 +2109,7 @@ namespace Pictus
                         btnForceColor_Parent.BackgroundImage = ButtonSetImage(Pictus.Properties.Resources.Button_ForceColor_Dull);
                         btnForceColor_Parent.MouseEnter = btnControl_MouseEnter;
                         btnForceColor_Parent.Size = btnForceColor_Parent.BackgroundImage.Size;
-                        btnForceColor_Parent.Location = new Point(intTemp, 2 * intTemp);
+                        btnForceColor_Parent.Location = new Point(intMargin, 2 * intMargin);
 
                         int intForceColorWidth = 240;
 
@@ -2262,7 +2256,7 @@ namespace Pictus
         public Point ptSelect_MouseDown { get => _ptSelect_MouseDown; set => _ptSelect_MouseDown = value; }
         public Point ptSelect_MouseUp { get => _ptSelect_MouseUp; set => _ptSelect_MouseUp = value; }
         public Point ptGrab { get => _ptGrab; set => _ptGrab = value; }
-        public Point ptPic_MouseLocation { get => ptptPic_MouseLocation; set => ptptPic_MouseLocation = value; }
+        public Point ptPic_MouseLocation { get => _ptPic_MouseLocation; set => _ptPic_MouseLocation = value; }
         public int ZoomIndex
         {
             get => _ZoomIndex;
