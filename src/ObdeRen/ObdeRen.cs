@@ -328,7 +328,7 @@ namespace ObdeRen {
                 intTextCounter = (intTextCounter + 1) % (lstText.Count);
                 this.Text = lstText[intTextCounter];
             }
-            if(e.Button == MouseButtons.Left) lbtnMenuType_Click(sender, e);
+            if(e.Button == MouseButtons.Left) ContextMenu_ShowOnLeftClick(sender, e);
         }
 
         private bool bolContextMenuVisibleOnLeftClick = false;
@@ -340,7 +340,7 @@ namespace ObdeRen {
                 bolContextMenuVisibleOnLeftClick = value;
             }
         }
-        private void lbtnMenuType_Click(object? sender, EventArgs e) {
+        private void ContextMenu_ShowOnLeftClick(object? sender, EventArgs e) {
             if(ContextMenuVisibleOnLeftClick) {
                 // The sender is this label, because the handler is only attached to its own
                 // MouseClick.

@@ -74,8 +74,6 @@ namespace ObdeRen
             txt_X.KeyDown += Txt_KeyDown;
             txt_X.TextChanged += Txt_X_TextChanged;
             txt_X.Multiline = true;
-            // Txt_KeyDown casts Tag back to enuCoordinate, so every box using that handler needs
-            // this tag.
             txt_X.Tag = enuCoordinate.X;
 
             this.Controls.Add(lblY);
@@ -166,9 +164,6 @@ namespace ObdeRen
         private enum enuCoordinate { X, Y }
         private void Txt_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            textBox_NumericInput_Integer txt = (textBox_NumericInput_Integer)sender;
-            enuCoordinate enuTag = (enuCoordinate)txt.Tag;
-
             switch (e.KeyCode)
             {
                 case System.Windows.Forms.Keys.Return:

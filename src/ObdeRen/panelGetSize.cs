@@ -57,7 +57,6 @@ namespace ObdeRen
             txt_Width.KeyDown += new KeyEventHandler(Txt_KeyDown);
             txt_Width.TextChanged+=new EventHandler(txt_Width_TextChanged);
             txt_Width.Multiline = true;
-            // The Tag tells the shared key handler which box fired.
             txt_Width.Tag = enuCoordinate.Width;
 
             Controls.Add(lblHeight);
@@ -72,7 +71,7 @@ namespace ObdeRen
             txt_Height.Multiline = true;
             txt_Height.Tag = enuCoordinate.Height;
 
-            SizeChanged += new EventHandler(PanelGetPoint_SizeChanged); 
+            SizeChanged += new EventHandler(PanelGetSize_SizeChanged); 
             
         }
 
@@ -110,7 +109,7 @@ namespace ObdeRen
             { }
         }
 
-        private void PanelGetPoint_SizeChanged(object sender, EventArgs e)
+        private void PanelGetSize_SizeChanged(object sender, EventArgs e)
         {//panel get rectangle size changed find & replace
             placeObjects();
         }
@@ -136,8 +135,6 @@ namespace ObdeRen
         private enum enuCoordinate { Width, Height }
         private void Txt_KeyDown(object sender, KeyEventArgs e)
         {//_key down find & replace
-            textBox_NumericInput_Integer txt = (textBox_NumericInput_Integer)sender;
-            enuCoordinate cord=(enuCoordinate)txt.Tag;
             switch (e.KeyCode)
             {
                 case Keys.Return:

@@ -278,10 +278,10 @@ namespace SPObjects
                         }
                         break;
                     case (enuSweepPrune_ObjectType.TrackBar):
-                        TrackBar cTrackBox = (TrackBar)obj;
-                        if (cTrackBox != null)
+                        TrackBar cTrackBar = (TrackBar)obj;
+                        if (cTrackBar != null)
                         {
-                            return cTrackBox.MyImage;
+                            return cTrackBar.MyImage;
                         }
                         break;
                     case (enuSweepPrune_ObjectType.numericUpDown):
@@ -403,10 +403,10 @@ namespace SPObjects
                         }
                         break;
                     case (enuSweepPrune_ObjectType.TrackBar):
-                        TrackBar cTrackBox = (TrackBar)obj;
-                        if (cTrackBox != null)
+                        TrackBar cTrackBar = (TrackBar)obj;
+                        if (cTrackBar != null)
                         {
-                            return cTrackBox.ForeColor;
+                            return cTrackBar.ForeColor;
                         }
                         break;
                     case (enuSweepPrune_ObjectType.numericUpDown):
@@ -531,11 +531,11 @@ namespace SPObjects
                         }
                         break;
                     case (enuSweepPrune_ObjectType.TrackBar):
-                        TrackBar cTrackBox = (TrackBar)obj;
-                        if (cTrackBox != null)
+                        TrackBar cTrackBar = (TrackBar)obj;
+                        if (cTrackBar != null)
                         {
-                            cTrackBox.ForeColor = value;
-                            if (cTrackBox.Forecolor_Change != null) cTrackBox.Forecolor_Change(cTrackBox, new EventArgs());
+                            cTrackBar.ForeColor = value;
+                            if (cTrackBar.Forecolor_Change != null) cTrackBar.Forecolor_Change(cTrackBar, new EventArgs());
                         }
                         break;
                     case (enuSweepPrune_ObjectType.numericUpDown):
