@@ -94,17 +94,17 @@ namespace ObdeRen {
         private static Cursor BitmapToCursor(System.Drawing.Bitmap bmp, int hot_x, int hot_y, System.Drawing.Color clrTransparent, bool bolUseTransparent) {
             // MakeTransparent changes the bitmap that was passed in, not a copy.
             if (bolUseTransparent) bmp.MakeTransparent(clrTransparent);
-            ICONINFO tmp = new ICONINFO();
+            ICONINFO iconInfo = new ICONINFO();
             try {
                 IntPtr ptr = bmp.GetHicon();
-                GetIconInfo(ptr, out tmp);
-                tmp.xHotspot = hot_x;
-                tmp.yHotspot = hot_y;
+                GetIconInfo(ptr, out iconInfo);
+                iconInfo.xHotspot = hot_x;
+                iconInfo.yHotspot = hot_y;
                 // false makes CreateIconIndirect build a cursor, so the hotspot values above are
                 // used.
-                tmp.fIcon = false;
+                iconInfo.fIcon = false;
 
-                IntPtr cptr = CreateIconIndirect(ref tmp);
+                IntPtr cptr = CreateIconIndirect(ref iconInfo);
                 return new Cursor(cptr);
             } catch (Exception) {
                 // Any failure while building the handle falls back to the standard arrow cursor
