@@ -74,7 +74,6 @@ namespace ObdeRen
             txt_X.KeyDown += Txt_KeyDown;
             txt_X.TextChanged += Txt_X_TextChanged;
             txt_X.Multiline = true;
-            txt_X.Tag = enuCoordinate.X;
 
             this.Controls.Add(lblY);
             lblY.Text = "Y";
@@ -86,7 +85,6 @@ namespace ObdeRen
             txt_Y.KeyDown += Txt_KeyDown;
             txt_Y.TextChanged += Txt_Y_TextChanged;
             txt_Y.Multiline = true;
-            txt_Y.Tag = enuCoordinate.Y;
 
             this.SizeChanged += PanelGetPoint_SizeChanged;
 
@@ -161,7 +159,6 @@ namespace ObdeRen
 
         #endregion
 
-        private enum enuCoordinate { X, Y }
         private void Txt_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             switch (e.KeyCode)

@@ -57,7 +57,6 @@ namespace ObdeRen
             txt_Width.KeyDown += new KeyEventHandler(Txt_KeyDown);
             txt_Width.TextChanged+=new EventHandler(txt_Width_TextChanged);
             txt_Width.Multiline = true;
-            txt_Width.Tag = enuCoordinate.Width;
 
             Controls.Add(lblHeight);
             lblHeight.Text = "Height"; 
@@ -69,7 +68,6 @@ namespace ObdeRen
             txt_Height.KeyDown += new KeyEventHandler(Txt_KeyDown);
             txt_Height.TextChanged += new EventHandler(txt_Height_TextChanged);
             txt_Height.Multiline = true;
-            txt_Height.Tag = enuCoordinate.Height;
 
             SizeChanged += new EventHandler(PanelGetSize_SizeChanged); 
             
@@ -132,7 +130,6 @@ namespace ObdeRen
         /// Gets or sets if quit on enter pressed
         /// </summary>
         public bool QuitOnEnter { get { return bolQuitOnEnter; } set { bolQuitOnEnter = value; } }
-        private enum enuCoordinate { Width, Height }
         private void Txt_KeyDown(object sender, KeyEventArgs e)
         {//_key down find & replace
             switch (e.KeyCode)
